@@ -49,6 +49,7 @@ public class MenuSystem : MonoBehaviour
 	int highscore;
 	string username;
 	int rank;
+	public string scoreServerURL = "http://203.0.113.10";
 
 	// Facebook
 	bool POSTING_FACEBOOK;
@@ -474,7 +475,7 @@ public class MenuSystem : MonoBehaviour
 	{
 		Debug.Log ("adding");
 		
-		WWW ScorePost = new WWW("http://203.0.113.10/AddScore.php?name=" + WWW.EscapeURL(username) + "&score=" + highscore);
+		WWW ScorePost = new WWW(scoreServerURL + "/AddScore.php?name=" + WWW.EscapeURL(username) + "&score=" + highscore);
 		
 		Debug.Log ("Waiting for post");
 		yield return ScorePost; 
@@ -498,7 +499,7 @@ public class MenuSystem : MonoBehaviour
 	
 	IEnumerator GrabRank()
 	{
-		WWW RankGrabAttempt = new WWW("http://203.0.113.10/GetRank.php?name=" + WWW.EscapeURL(username));
+		WWW RankGrabAttempt = new WWW(scoreServerURL + "/GetRank.php?name=" + WWW.EscapeURL(username));
 		
 		Debug.Log ("Waiting for grab");
 		yield return RankGrabAttempt;
@@ -522,7 +523,7 @@ public class MenuSystem : MonoBehaviour
 	
 	IEnumerator GetTopScores()
 	{
-		WWW GetScoresAttempt = new WWW("http://203.0.113.10/TopScores.php?");
+		WWW GetScoresAttempt = new WWW(scoreServerURL + "/TopScores.php?");
 		
 		yield return GetScoresAttempt;
 		

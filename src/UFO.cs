@@ -21,10 +21,10 @@ public class UFO : MonoBehaviour
 	
 	private Vector3 defaultStartPosition;
 	/// <summary>
-	/// Parking spot at x = ±6, past the screen edge for the camera in use, so the saucer starts and
-	/// stops out of view.
+	/// Parking spot at x = ±10, past the screen edge (near x = 8.9) for the camera in use, so the
+	/// saucer starts and stops out of view.
 	/// </summary>
-	private float distanceLimit = 6f;
+	private float distanceLimit = 10f;
 	
 	private float screenWidth;
 	
