@@ -270,7 +270,7 @@ public class JobTests : Play
 		Run ("wait 2");
 		Assert.Equal ("WAVE 2", Label ("Wave").text);
 		Assert.True (Label ("Wave").enabled);
-		Assert.Equal (Vector3.zero, swarm.transform.position);
+		Assert.Equal (new Vector3 (0, 0, 0), swarm.transform.position);
 		Assert.All (Aliens (), a => Assert.False (a.DESTROYED || a.GetComponent<SpriteRenderer> ().enabled));
 		Assert.True (Find ("Life1").activeSelf);
 		Assert.Equal (13.5, (double)Field (swarm, "laserMaxTime"), 3);
@@ -349,7 +349,7 @@ public class JobTests : Play
 		Assert.Equal ("WAVE 1", Label ("Wave").text);
 		Assert.True (Label ("Wave").enabled);
 		Transform swarm = Find ("Swarm").transform;
-		Assert.Equal (Vector3.zero, swarm.position);
+		Assert.Equal (new Vector3 (0, 0, 0), swarm.position);
 		Run ("wait 2.1");
 		Assert.True (swarm.position.x > 0);
 	}

@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		public static string scene { get; private set; }
 
-		public static int frame { get; private set; }
+		internal static int frame { get; private set; }
 
 		internal static double time { get { return frame * (double)step; } }
 

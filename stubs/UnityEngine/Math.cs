@@ -14,7 +14,6 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
@@ -97,6 +96,6 @@ namespace UnityEngine
 		public static float Range (float min, float max) { return min + (float)generator.NextDouble () * (max - min); }
 
 		// The top is excluded.
-		public static int Range (int min, int max) { return max <= min ? min : generator.Next (min, max); }
+		public static int Range (int min, int max) { return generator.Next (min, max); }
 	}
 }

@@ -50,12 +50,11 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
-		public string fieldName, fileName;
+		public string fileName;
 		public byte[] data;
 
 		public void AddBinaryData (string fieldName, byte[] contents, string fileName)
 		{
-			this.fieldName = fieldName;
 			this.fileName = fileName;
 			data = contents;
 		}
