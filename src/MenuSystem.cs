@@ -49,6 +49,7 @@ public class MenuSystem : MonoBehaviour
 	int highscore;
 	string username;
 	int rank;
+	// Score server address (inspector setting)
 	public string scoreServerURL = "http://203.0.113.10";
 
 	// Facebook
