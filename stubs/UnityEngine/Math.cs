@@ -71,17 +71,10 @@ namespace UnityEngine
 		public override string ToString () { return "RGBA(" + r.ToString ("0.00") + ", " + g.ToString ("0.00") + ", " + b.ToString ("0.00") + ", " + a.ToString ("0.00") + ")"; }
 	}
 
+	// Nothing is rendered, so the area read is never used.
 	public struct Rect
 	{
-		public float x, y, width, height;
-
-		public Rect (float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
+		public Rect (float x, float y, float width, float height) { }
 	}
 
 	public static class Mathf
