@@ -71,9 +71,11 @@ public static class Player
 			break;
 		case "type":
 		case "enter":
+		case "delete":
 			TouchScreenKeyboard keyboard = TouchScreenKeyboard.opened;
 			if (keyboard == null) return "no keyboard is open\n";
 			if (words [0] == "enter") keyboard.done = true;
+			if (words [0] == "delete" && keyboard.text.Length > 0) keyboard.text = keyboard.text.Remove (keyboard.text.Length - 1);
 			foreach (char c in argument) {
 				keyboard.text += c;
 				Engine.Step ();

@@ -47,11 +47,15 @@ public class RuleTests : Play
 		ToPlay ();
 		Invade ();
 		TouchScreenKeyboard first = TouchScreenKeyboard.opened;
+		Run ("delete");
+		Assert.Equal ("_", Label ("Name").text);
 		Run ("enter");
 		Assert.NotSame (first, TouchScreenKeyboard.opened);
 		Assert.Equal ("_", Label ("Name").text);
 		Run ("type ABCDEFGHIJKL");
 		Assert.Equal ("ABCDEFGHIJ", Label ("Name").text);
+		Run ("delete");
+		Assert.Equal ("ABCDEFGHI", Label ("Name").text);
 		Assert.True (Label ("NamePrompt").enabled);
 		Run ("enter");
 		Assert.False (Label ("NamePrompt").enabled);
