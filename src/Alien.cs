@@ -113,8 +113,9 @@ public class Alien : MonoBehaviour
 	}
 	// 2017-02-15
 	IEnumerator DieAndDisappear(){
-		// Uses the length of the state playing on layer 0, which is the Explosion clip started in
-		// dieState.
+		// The Animator enters the Explosion state started in dieState on its next update, so wait a
+		// frame before reading the length of the state playing on layer 0.
+		yield return null;
 		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
 		GetComponent<SpriteRenderer>().enabled = false;
 	}

@@ -665,8 +665,10 @@ public class MenuSystem : MonoBehaviour
 		}
 	}
 	
-	void sharePhotoViaFB_Api()
+	IEnumerator sharePhotoViaFB_Api()
 	{
+		// The frame buffer can only be read once the frame has been drawn.
+		yield return new WaitForEndOfFrame();
 		int width = Screen.width;
 		int height = Screen.height;
 		Texture2D screenShot = new Texture2D (width, height, TextureFormat.RGB24, false);
@@ -676,6 +678,7 @@ public class MenuSystem : MonoBehaviour
 		screenShot.Apply();
 		
 		screenshot = screenShot.EncodeToPNG();
+		Destroy(screenShot);
 		
 		WWWForm wwwForm = new WWWForm();
 		wwwForm.AddBinaryData("image", screenshot, "screenshot.png");
@@ -691,7 +694,7 @@ public class MenuSystem : MonoBehaviour
 		// clears it.
 		if (FB.IsLoggedIn)		// If already logged in, just proceed to sharing
 		{
-			sharePhotoViaFB_Api();
+			StartCoroutine(sharePhotoViaFB_Api());
 			hideLeaderboardWhenFacebookConnect();
 
 			facebookMessage.enabled = true;

@@ -187,15 +187,18 @@ public class UFO : MonoBehaviour
 	
 	IEnumerator Die ()
 	{
-		// Waits for the length of the current animation state before the saucer is reset.
+		// Waits a frame for the Animator to take isExplode, then for the length of the current
+		// animation state before the saucer is reset.
+		yield return null;
 		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
 		
 		GetComponent<BoxCollider2D>().enabled = true;
 		
 		GetComponent<Animator>().SetBool("isExplode",false);
 		
-		// Always restarts from the left parking spot, while moveRight keeps its last value.
+		// Always restarts from the left parking spot, heading right.
 		transform.position = defaultStartPosition;
+		moveRight = true;
 		
 		float randomTime = Random.Range(minimumAppearTime, maximumAppearTime);
 

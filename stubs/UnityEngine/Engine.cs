@@ -85,6 +85,8 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in Behaviours ()) b.RunInvokes ();
 			foreach (MonoBehaviour b in Behaviours ()) b.RunRoutines ();
+			// Then, with the frame drawn, the routines waiting for its end.
+			foreach (MonoBehaviour b in Behaviours ()) b.RunRoutines ();
 			Input.EndFrame ();
 			if (pendingScene != null) {
 				string next = pendingScene;

@@ -30,6 +30,11 @@ namespace UnityEngine
 			copy.SetActive (source.activeSelf);
 			return copy;
 		}
+
+		// The scripts destroy only textures, whose pixels are managed memory here: nothing to free.
+		public static void Destroy (Object obj)
+		{
+		}
 	}
 
 	public sealed class GameObject : Object
@@ -275,7 +280,7 @@ namespace UnityEngine
 					continue;
 				}
 				WaitForSeconds wait = top.Current as WaitForSeconds;
-				resumeFrame = Engine.frame + 1;
+				resumeFrame = Engine.frame + (top.Current is WaitForEndOfFrame ? 0 : 1);
 				resumeTime = wait == null ? 0 : Engine.time + wait.seconds;
 				return true;
 			}
@@ -291,5 +296,9 @@ namespace UnityEngine
 		{
 			this.seconds = seconds;
 		}
+	}
+
+	public sealed class WaitForEndOfFrame
+	{
 	}
 }
