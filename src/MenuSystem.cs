@@ -118,8 +118,7 @@ public class MenuSystem : MonoBehaviour
 			}
 			
 			if (keyboard.text.Length > MaxNameLength) {
-				// Cuts to 10 characters, the same value as MaxNameLength.
-				string forName = keyboard.text.Substring (0, 10);
+				string forName = keyboard.text.Substring (0, MaxNameLength);
 				keyboard.text = forName;
 			}
 			
