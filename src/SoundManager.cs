@@ -59,7 +59,7 @@ public class SoundManager : MonoBehaviour {
 
 	public static System.Collections.IEnumerator FadeIn(AudioSource audioSource, float FadeTime)
 	{
-		float startVolume = 0.2f;
+		float volumeStep = 0.2f;
 
 		audioSource.volume = 0;
 		audioSource.Play();
@@ -67,7 +67,7 @@ public class SoundManager : MonoBehaviour {
 		// Once the loop ends, volume is set to exactly 1, since the last step may overshoot.
 		while (audioSource.volume < 1.0f)
 		{
-			audioSource.volume += startVolume * Time.deltaTime / FadeTime;
+			audioSource.volume += volumeStep * Time.deltaTime / FadeTime;
 
 			yield return null;
 		}

@@ -57,10 +57,10 @@ public class SpaceShip : MonoBehaviour {
 		screenWidth = screenHeight * cam.aspect;
 		Debug.Log ("screenHeight " + screenHeight);
 		// Rest positions at each edge keep the whole ship, plus its offset, on screen.
-		var x = -(screenWidth / 2) + spaceShipWidth / 2 + leftOffset;
-		var y = (screenWidth / 2) - spaceShipWidth / 2 - rightOffset;
-		defaultLeftPosition = new Vector3 (x, transform.position.y, 0);
-		defaultRightPosition = new Vector3 (y, transform.position.y, 0);
+		var leftX = -(screenWidth / 2) + spaceShipWidth / 2 + leftOffset;
+		var rightX = (screenWidth / 2) - spaceShipWidth / 2 - rightOffset;
+		defaultLeftPosition = new Vector3 (leftX, transform.position.y, 0);
+		defaultRightPosition = new Vector3 (rightX, transform.position.y, 0);
 
 		Live = 3;
 

@@ -23,7 +23,7 @@ public class TouchControl : MonoBehaviour
 	/// Finger ids tie later touch phases to the control they began on; -1 means no finger holds
 	/// that control.
 	/// </summary>
-	private int jockeyFingerId = -1;
+	private int joystickFingerId = -1;
 	private int fireFingerId = -1;
 	private float joyStickRotateAngle = 20f;
 	private void Start()
@@ -87,7 +87,7 @@ public class TouchControl : MonoBehaviour
 					
 					else if (hit.collider.name == "Joy_Head")
 					{
-						jockeyFingerId = touch.fingerId;
+						joystickFingerId = touch.fingerId;
 						
 						Debug.Log("JoyStick Head");
 					}
@@ -100,9 +100,9 @@ public class TouchControl : MonoBehaviour
 			// sees neutral when the finger leaves.
 			if (touch.phase == TouchPhase.Canceled || touch.phase == TouchPhase.Ended)
 			{
-				if (touch.fingerId == jockeyFingerId)
+				if (touch.fingerId == joystickFingerId)
 				{
-					jockeyFingerId = -1;
+					joystickFingerId = -1;
 					joyStickObject.transform.eulerAngles = new Vector3(joyStickObject.transform.eulerAngles.x,joyStickObject.transform.eulerAngles.y,0f);
 					
 					if (spaceShipObject != null)
@@ -127,7 +127,7 @@ public class TouchControl : MonoBehaviour
 			{
 				// Stationary touches also land here, so a finger held still keeps re-sending its
 				// current direction.
-				if (touch.fingerId == jockeyFingerId)
+				if (touch.fingerId == joystickFingerId)
 				{
 					Vector3 pos = Camera.main.ScreenToWorldPoint(touch.position);
 						
